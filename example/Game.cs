@@ -88,6 +88,12 @@ public static class Game {
 		return c;
 	}
 
+	static GameObject Shown (string name, float x, float y, string tag = "Untagged") {
+		GameObject o = Obj(name, x, y, null, tag);
+		o.AddComponent<Renderer>();
+		return o;
+	}
+
 	static GameObject Box (GameObject o, float width, float height, bool trigger) {
 		BoxCollider b = o.AddComponent<BoxCollider>();
 		b.size = new Vector3(width, height, 1);
@@ -104,7 +110,6 @@ public static class Game {
 
 	static GameObject Prefab (GameObject o) {
 		Engine.objects.Remove(o);
-		Add<Renderer>(o);
 		return o;
 	}
 
@@ -137,20 +142,19 @@ public static class Game {
 	static void Level () {
 		Physics.IgnoreLayerCollision(10, 0);
 		Add<EasyTouch>(Obj("EasyTouch", 0, 0));
-		GameObject player = Obj("Player", 0, 3, null, "Player");
+		GameObject player = Shown("Player", 0, 3, "Player");
 		player.transform.localScale = new Vector3(0.5f, 1, 1);
 		Add<CharacterController>(player).size = new Vector3(3, 6, 1);
 		PlayerController pc = Add<PlayerController>(player);
 		pc.statePlayer = PlayerController.StatePlayer.SmallPlayer;
 		Add<PlayerManager>(player);
 		Add<AudioSource>(player);
-		Add<Renderer>(player);
 		Box(Obj("Foot", 0, -3, player, "Foot"), 2, 2, true);
 		Box(Obj("Body", 0, 0, player, "Body"), 4, 6, true);
 		pc.posShot = Obj("posShot", 4, 0, player).transform;
-		pc.smokeParticle = Prefab(Obj("Smoke", 0, 0));
+		pc.smokeParticle = Prefab(Shown("Smoke", 0, 0));
 		Add<ParticleScript>(pc.smokeParticle);
-		pc.bullet = Prefab(Box(Obj("Bullet", 0, 0, null, "Bullet"), 1, 1, true));
+		pc.bullet = Prefab(Box(Shown("Bullet", 0, 0, "Bullet"), 1, 1, true));
 		Add<Rigidbody>(pc.bullet);
 		Add<BulletScript>(pc.bullet);
 
@@ -178,65 +182,52 @@ public static class Game {
 		ButtonScript sound = Add<ButtonScript>(Obj("Sound", 0, 0));
 		sound.mainCam = cam;
 		Sprite("Button_Sound", sound.gameObject);
-		Add<LayerScript>(Obj("Background", 0, 10));
-		Add<Renderer>(GameObject.Find("Background"));
-		Add<CloudScript>(Obj("Cloud", 20, 30));
-		Add<Renderer>(GameObject.Find("Cloud"));
-		GroundScript ground = Add<GroundScript>(Box(Obj("Ground", -95, -50), 300, 100, false));
+		Add<LayerScript>(Shown("Background", 0, 10));
+		Add<CloudScript>(Shown("Cloud", 20, 30));
+		GroundScript ground = Add<GroundScript>(Box(Shown("Ground", -95, -50), 300, 100, false));
 		ground.uTex = 30;
 		ground.vTex = 1;
-		Add<Renderer>(ground.gameObject);
-		ground = Add<GroundScript>(Box(Obj("GroundEnd", 137, -50), 136, 100, false));
+		ground = Add<GroundScript>(Box(Shown("GroundEnd", 137, -50), 136, 100, false));
 		ground.uTex = 14;
 		ground.vTex = 1;
-		Add<Renderer>(ground.gameObject);
 
-		GameObject coinParticle = Prefab(Obj("CoinParticle", 0, 0));
+		GameObject coinParticle = Prefab(Shown("CoinParticle", 0, 0));
 		Add<ParticleScript>(coinParticle);
 		foreach (float x in new[] { 12f, 150f }) {
-			CoinAnimate coin = Add<CoinAnimate>(Box(Obj("GoldCoin", x, 3), 2, 2, true));
-			coin.coinParticle = coinParticle;
-			Add<Renderer>(coin.gameObject);
+			Add<CoinAnimate>(Box(Shown("GoldCoin", x, 3), 2, 2, true)).coinParticle = coinParticle;
 		}
-		CoinScript popCoin = Add<CoinScript>(Obj("PopCoin", 6, 12));
-		popCoin.coinParticle = coinParticle;
-		Add<Renderer>(popCoin.gameObject);
-		Add<MushRoomScript>(Box(Obj("MushRoom", 24, 3, null, "MushRoom"), 2, 2, true));
-		Add<Renderer>(GameObject.Find("MushRoom"));
+		Add<CoinScript>(Shown("PopCoin", 6, 12)).coinParticle = coinParticle;
+		Add<MushRoomScript>(Box(Shown("MushRoom", 24, 3, "MushRoom"), 2, 2, true));
 
-		GameObject shell = Prefab(Box(Obj("Shell", 0, 0), 3, 3, true));
+		GameObject shell = Prefab(Box(Shown("Shell", 0, 0), 3, 3, true));
 		Add<Rigidbody>(shell);
 		Add<ShellScript>(shell);
 		float[] homes = { -30, -80, -130, -180, 33 };
 		for (int i = 0; i < homes.Length; i++) {
 			Ocsen.NameState kind = i < 4 ? (Ocsen.NameState)i : Ocsen.NameState.Gian;
 			float y = kind == Ocsen.NameState.ChuonChuon ? 12 : i == 4 ? 43 : 2;
-			Ocsen enemy = Add<Ocsen>(Box(Obj(i < 4 ? kind.ToString() : "BrickGian", homes[i], y, null, "Enemy"), 4, 4, true));
+			Ocsen enemy = Add<Ocsen>(Box(Shown(i < 4 ? kind.ToString() : "BrickGian", homes[i], y, "Enemy"), 4, 4, true));
 			enemy.nameState = kind;
 			enemy.homePosition = Obj("Home", homes[i], y).transform;
 			enemy.shell = shell.transform;
 			Add<CharacterController>(enemy.gameObject).size = new Vector3(3, 4, 1);
-			Add<Renderer>(enemy.gameObject);
 		}
 		Box(Obj("Ledge", 30, 40), 20, 2, false);
-		Box(Obj("Brick", 25, 43, null, "Brick"), 2, 4, true);
-		Add<Renderer>(GameObject.Find("Brick"));
+		Box(Shown("Brick", 25, 43, "Brick"), 2, 4, true);
 
 		FlagScript flag = Add<FlagScript>(Box(Obj("Flag", 45, 3), 2, 6, true));
 		GameObject cloth = Obj("FlagCloth", 0, 2, flag.gameObject);
 		Add<Animation>(cloth);
 		Add<Renderer>(cloth);
 		Add<FlagChildScript>(cloth);
-		FlyingPlatform platform = Add<FlyingPlatform>(Box(Obj("Platform", 62, -1), 4, 2, false));
+		FlyingPlatform platform = Add<FlyingPlatform>(Box(Shown("Platform", 62, -1), 4, 2, false));
 		platform.homePosition = Obj("PlatformHome", 62, -1);
 		platform.range = 5;
 		platform.speed = 100;
 		platform.isHorizontal = true;
 		platform.state = FlyingPlatform.State.moveRight;
-		Add<Renderer>(platform.gameObject);
-		Add<Renderer>(Box(Obj("House", 100, 5, null, "House"), 6, 10, true));
-		Add<CactapusScript>(Box(Obj("Cactapus", 115, 3, null, "Enemy"), 2, 6, true));
-		Add<Renderer>(GameObject.Find("Cactapus"));
+		Box(Shown("House", 100, 5, "House"), 6, 10, true);
+		Add<CactapusScript>(Box(Shown("Cactapus", 115, 3, "Enemy"), 2, 6, true));
 		Add<WorldScript>(Obj("World", 0, 0));
 	}
 }

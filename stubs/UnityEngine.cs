@@ -253,6 +253,7 @@ public class CharacterController : Collider {
 	}
 }
 
+// Velocity is in units a second; it moves its object each frame, with no collisions.
 public class Rigidbody : Component {
 	public Vector3 velocity;
 	public float mass = 1;
@@ -295,7 +296,7 @@ public class Animation : Behaviour {
 
 // The host's side: scenes, frames (1/60 s each), messages, coroutines, destroys and triggers.
 public static class Engine {
-	public class Routine { public MonoBehaviour owner; public IEnumerator steps; public int frame; public double at; }
+	internal class Routine { public MonoBehaviour owner; public IEnumerator steps; public int frame; public double at; }
 
 	public static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 	public static List<GameObject> objects = new List<GameObject>();
@@ -318,7 +319,7 @@ public static class Engine {
 		pending = null;
 		Application.loadedLevel = index;
 		build();
-		foreach (MonoBehaviour b in objects.SelectMany(o => Behaviours(o)).ToList()) { Call(b, "Awake"); Call(b, "OnEnable"); }
+		foreach (MonoBehaviour b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList()) { Call(b, "Awake"); Call(b, "OnEnable"); }
 		Console.WriteLine("scene " + index + " loaded");
 	}
 
@@ -336,7 +337,7 @@ public static class Engine {
 		if (pending != null) { int index = pending.Value; pending = null; Load(index); }
 	}
 
-	public static IEnumerable<MonoBehaviour> Behaviours (GameObject o) {
+	internal static IEnumerable<MonoBehaviour> Behaviours (GameObject o) {
 		return o.components.OfType<MonoBehaviour>().Concat(o.transform.children.SelectMany(c => Behaviours(c.gameObject)));
 	}
 
@@ -355,7 +356,7 @@ public static class Engine {
 		r.at = wait != null ? time + wait.seconds : 0;
 	}
 
-	public static void Call (MonoBehaviour b, string name, object value = null) {
+	internal static void Call (MonoBehaviour b, string name, object value = null) {
 		Tuple<Type, string> key = Tuple.Create(b.GetType(), name);
 		MethodInfo m;
 		if (!methods.TryGetValue(key, out m)) methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

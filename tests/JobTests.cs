@@ -25,9 +25,8 @@ public class JobTests {
 		Game.Start();
 	}
 
-	string Play (string commands) {
+	void Play (string commands) {
 		foreach (string command in commands.Split(';')) Game.Do(command);
-		return output.ToString();
 	}
 
 	int Count (string text) { return output.ToString().Split('\n').Count(l => l.Trim() == text); }
@@ -161,7 +160,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void DeathAndWinShowALoadedInterstitial () {
+	public void DeathShowsALoadedInterstitial () {
 		Play(Level);
 		AdMobAndroid.requestInterstital("test");
 		Play(Die);
