@@ -51,7 +51,7 @@ public class WaitForSeconds {
 
 public struct RaycastHit { }
 
-public enum KeyCode { None, Escape }
+public enum KeyCode { Escape }
 
 public enum RuntimePlatform { Android }
 
