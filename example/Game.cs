@@ -16,7 +16,7 @@ public static class Game {
 
 	public static void Start () {
 		Engine.scenes[0] = Menu;
-		for (int id = 1; id <= 3; id++) Engine.scenes[id + 1] = Level;
+		for (int id = 0; id < 3; id++) Engine.scenes[id + 1] = Level;
 		Engine.Load(0);
 	}
 
@@ -117,11 +117,11 @@ public static class Game {
 		Add<GameManager>(Obj("GameManager", 0, 0));
 		GameObject levels = Obj("Levels", 0, 0);
 		Add<Animation>(levels);
-		for (int id = 1; id <= 3; id++) {
-			GameObject button = Obj("Level" + id, id * 10, 0, levels);
+		for (int id = 0; id < 3; id++) {
+			GameObject button = Obj("Level" + (id + 1), (id + 1) * 10, 0, levels);
 			Add<ChooseLevel>(button).id = id;
 			Add<UILabel>(Obj("Label", 0, 0, button));
-			if (id > 1) {
+			if (id > 0) {
 				LockScript lockScript = Add<LockScript>(button);
 				lockScript.id = id;
 				lockScript.lockObj = Obj("Lock", 0, 0, button);

@@ -22,6 +22,7 @@ public class JobTests {
 		Time.timeScale = 1;
 		Engine.quit = false;
 		EasyTouch.Release();
+		new GameObject("EasyTouch").AddComponent<EasyTouch>().SendMessage("Update");
 		Game.Start();
 	}
 
@@ -44,7 +45,7 @@ public class JobTests {
 		Assert.Equal(x - 4, At("Player").x, 3);
 		Assert.Equal(-0.5f, Find("Player").transform.localScale.x);
 		Assert.StartsWith("runTex", Tex("Player"));
-		Play("release;frames 5");
+		Play("release;frames 6");
 		Assert.Equal(x - 4, At("Player").x, 3);
 		Assert.Equal("idleTex", Tex("Player"));
 	}
@@ -191,7 +192,7 @@ public class JobTests {
 
 	[Fact]
 	public void Checkpoint () {
-		Play(Level + "touch ButtonRight;frames 120;release;frames 10");
+		Play("click Level2;frames 3;touch ButtonRight;frames 120;release;frames 10");
 		Assert.Equal("default", Find("FlagCloth").animation.played);
 		Assert.StartsWith("animateTex", Tex("FlagCloth"));
 		Assert.Equal(1, PlayerPrefs.GetInt("isCheckPoint"));
@@ -237,12 +238,11 @@ public class JobTests {
 
 	[Fact]
 	public void Win () {
-		PlayerPrefs.SetInt("Level", 1);
 		Play(Level + ToHouse);
 		Assert.NotNull(Find("Next"));
 		Assert.NotNull(Find("star3Stars"));
 		Assert.Null(Find("star2Stars"));
-		Assert.Equal(1, PlayerPrefs.GetInt("2"));
+		Assert.Equal(1, PlayerPrefs.GetInt("1"));
 		Assert.Equal(2, PlayerPrefs.GetInt("Coin"));
 		Assert.Equal((int)Find("Player").GetComponent<PlayerManager>().timeInGame, PlayerPrefs.GetInt("TimeLife"));
 	}
@@ -257,10 +257,10 @@ public class JobTests {
 	}
 
 	[Theory]
-	[InlineData("Next", 3)]
-	[InlineData("Restart", 2)]
+	[InlineData("Next", 2)]
+	[InlineData("Restart", 1)]
 	[InlineData("Menu", 0)]
-	[InlineData("Quit", 2)]
+	[InlineData("Quit", 1)]
 	public void LevelButtons (string button, int scene) {
 		Play(Level + ToHouse + "click " + button + ";frames 1");
 		Assert.Equal(scene, Application.loadedLevel);
@@ -286,13 +286,13 @@ public class JobTests {
 		Play("click World1");
 		Assert.Equal("LayerLevelAnim2", Find("Levels").animation.played);
 		Play("click Level2;frames 1");
-		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
-		Assert.Equal(3, Application.loadedLevel);
+		Assert.Equal(1, PlayerPrefs.GetInt("Level"));
+		Assert.Equal(2, Application.loadedLevel);
 	}
 
 	[Fact]
 	public void WonLevelsAreUnlocked () {
-		PlayerPrefs.SetInt("2", 1);
+		PlayerPrefs.SetInt("1", 1);
 		Play("frames 1");
 		Assert.Equal(1, Engine.objects.Count(o => o.name == "Locked" && o.activeInHierarchy));
 		Assert.Equal(1, Engine.objects.Count(o => o.name == "Open" && o.activeInHierarchy));
@@ -313,6 +313,12 @@ public class JobTests {
 		Play("frames 20");
 		Assert.Equal(x + 2, At("Player").x, 1);
 		Assert.Equal(3, At("Player").y, 3);
+		global::FlyingPlatform platform = Find("Platform").GetComponent<global::FlyingPlatform>();
+		platform.isHorizontal = false;
+		platform.isVerticle = true;
+		platform.state = global::FlyingPlatform.State.moveDown;
+		Play("frames 3");
+		Assert.Equal(At("Platform").y + 4, At("Player").y, 1);
 	}
 
 	[Fact]

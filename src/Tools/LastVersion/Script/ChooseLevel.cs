@@ -17,7 +17,7 @@ public class ChooseLevel : MonoBehaviour {
 	void Start () {
 		if(state == State.level){
 			worldId = id / 7;
-			levelId = (id % 7) + worldId;
+			levelId = (id % 7) + 1;
 			currentWorld = 1;
 			gameObject.GetComponentInChildren<UILabel>().text = string.Empty + (worldId + 1) + " - " + levelId;
 		}else{

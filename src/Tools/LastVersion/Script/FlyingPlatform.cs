@@ -69,7 +69,7 @@ public class FlyingPlatform : MonoBehaviour {
 	void MoveDown(){
 		transform.position -= new Vector3(0, speed * deltaTime, 0);
 		if(isFlying){
-			player.transform.position += new Vector3(0, speed * deltaTime, 0);
+			player.transform.position -= new Vector3(0, speed * deltaTime, 0);
 		}
 	}
 	
