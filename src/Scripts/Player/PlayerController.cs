@@ -432,8 +432,7 @@ public class PlayerController : MonoBehaviour {
 
 	private void Ads() {
 		if(isDead || isWin) {
-			bool isReady = AdMobAndroid.isInterstitalReady();
-			if(isReady) {
+			if(AdMobAndroid.isInterstitalReady()) {
 				AdMobAndroid.displayInterstital();
 			}
 		}

@@ -57,7 +57,7 @@ public class CoinAnimate : MonoBehaviour {
 		if(col.tag == "Player"){
 			AddCoin();
 			Instantiate(coinParticle,myTransform.position, transform.rotation);
-			Destroy(gameObject.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }
