@@ -15,11 +15,11 @@ public class FlagChildScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(canAnimate){
-			StartCoroutine(AnimateCoin());
+			StartCoroutine(AnimateFlag());
 		}
 	}
 	
-	public IEnumerator AnimateCoin(){
+	public IEnumerator AnimateFlag(){
 		canAnimate = false;
 		yield return new WaitForSeconds(0.1f);
 		animateMat.mainTexture = animateTex[idAnimate];

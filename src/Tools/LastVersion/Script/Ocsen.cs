@@ -38,7 +38,7 @@ public class Ocsen : MonoBehaviour {
 	private Vector3 velocity = Vector3.zero;
 	private float gravity = 1;
 	private float deltaTime = 0.001f;
-	private Vector3 myTransform;
+	private Vector3 startPosition;
 	private float distanceToHome;
 	private float distanceToPlayer;
 	
@@ -56,7 +56,7 @@ public class Ocsen : MonoBehaviour {
 	void Start () {
 		player = GameObject.Find("Player");
 		playerControl = player.GetComponent<PlayerController>();
-		myTransform = transform.position;
+		startPosition = transform.position;
 		controller = gameObject.GetComponent<CharacterController>();
 		animateMat = gameObject.renderer.material;
 	}

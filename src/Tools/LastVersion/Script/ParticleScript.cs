@@ -15,11 +15,11 @@ public class ParticleScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(canAnimate){
-			StartCoroutine(AnimateCoin());
+			StartCoroutine(AnimateParticle());
 		}
 	}
 	
-	public IEnumerator AnimateCoin(){
+	public IEnumerator AnimateParticle(){
 		canAnimate = false;
 		yield return new WaitForSeconds(0.1f);
 		animateMat.mainTexture = animateTex[idAnimate];
