@@ -1,4 +1,4 @@
-// One test a job of shared/jobs.md, through the scenes that example/ registers, driven with the
+// One test for each job of the game, through the scenes that example/ registers, driven with the
 // example's own commands; then the rules and branches those jobs rest on.
 using System;
 using System.IO;

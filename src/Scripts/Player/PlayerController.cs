@@ -298,7 +298,7 @@ public class PlayerController : MonoBehaviour {
 			if(!isInvicible) {
 				if (statePlayer == StatePlayer.SmallPlayer) {
 					isDead = true;
-					moveDirection.y = 1.4f;
+					moveDirection.y = forceJump;
 					gameObject.layer = 10;
 
 					audio.clip = audioDead;
@@ -315,7 +315,7 @@ public class PlayerController : MonoBehaviour {
 
 					statePlayer = StatePlayer.SmallPlayer;
 					hasMushroom = false;
-					moveDirection.y = 1.4f; 
+					moveDirection.y = forceJump; 
 					isInvicible = true;
 				}
 			}
